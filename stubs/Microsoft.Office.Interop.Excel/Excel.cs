@@ -73,7 +73,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal Worksheet(ExcelWorksheet sheet)
         {
-            Cells = new Range(sheet, sheet.Cells);
+            Cells = new Range(sheet.Cells);
             Range = Cells;
         }
 
@@ -84,47 +84,43 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Range
     {
-        private readonly ExcelWorksheet sheet;
-        private readonly ExcelAddress address;
+        private readonly ExcelRange cells;
 
-        internal Range(ExcelWorksheet sheet, ExcelAddress address)
+        internal Range(ExcelRange cells)
         {
-            this.sheet = sheet;
-            this.address = address;
+            this.cells = cells;
         }
 
-        public Range this[int RowIndex, int ColumnIndex] => new Range(sheet, sheet.Cells[RowIndex, ColumnIndex]);
+        public Range this[int RowIndex, int ColumnIndex] => new Range(cells.Worksheet.Cells[RowIndex, ColumnIndex]);
 
-        public Range this[Range Cell1, Range Cell2] => new Range(sheet, sheet.Cells[Cell1.address.Start.Row, Cell1.address.Start.Column, Cell2.address.End.Row, Cell2.address.End.Column]);
+        public Range this[Range Cell1, Range Cell2] => new Range(cells.Worksheet.Cells[Cell1.cells.Start.Row, Cell1.cells.Start.Column, Cell2.cells.End.Row, Cell2.cells.End.Column]);
 
-        public FormatConditions FormatConditions => new FormatConditions(sheet, address);
+        public FormatConditions FormatConditions => new FormatConditions(cells);
     }
 
     public class FormatConditions
     {
-        private readonly ExcelWorksheet sheet;
-        private readonly ExcelAddress address;
+        private readonly ExcelRange cells;
 
-        internal FormatConditions(ExcelWorksheet sheet, ExcelAddress address)
+        internal FormatConditions(ExcelRange cells)
         {
-            this.sheet = sheet;
-            this.address = address;
+            this.cells = cells;
         }
 
         public FormatCondition Add(XlFormatConditionType Type, object Operator, object Formula1, object Formula2, object String, object TextOperator, object DateOperator, object ScopeType)
         {
-            var formatting = sheet.ConditionalFormatting;
+            var formatting = cells.Worksheet.ConditionalFormatting;
             IExcelConditionalFormattingWithFormula rule;
             switch ((XlFormatConditionOperator)Operator)
             {
                 case XlFormatConditionOperator.xlGreaterEqual:
-                    rule = formatting.AddGreaterThanOrEqual(address);
+                    rule = formatting.AddGreaterThanOrEqual(cells);
                     break;
                 case XlFormatConditionOperator.xlLessEqual:
-                    rule = formatting.AddLessThanOrEqual(address);
+                    rule = formatting.AddLessThanOrEqual(cells);
                     break;
                 case XlFormatConditionOperator.xlLess:
-                    rule = formatting.AddLessThan(address);
+                    rule = formatting.AddLessThan(cells);
                     break;
                 default:
                     throw new NotSupportedException(Operator.ToString());
