@@ -404,8 +404,9 @@ namespace WelsaTec
             cfRuleTag.AppendChild(colorScaleTag);
             conditionalFormattingTag.AppendChild(cfRuleTag);
 
-            // The element is added as the last child of the worksheet root.
-            worksheetTag.InsertAfter(conditionalFormattingTag, worksheetTag.LastChild);
+            // The schema puts conditionalFormatting after sheetData, protection, merged cells and
+            // earlier rules, and before pageMargins, headerFooter, drawing and the rest.
+            worksheetTag.InsertAfter(conditionalFormattingTag, worksheetTag.SelectSingleNode("*[contains(' sheetData sheetCalcPr sheetProtection protectedRanges scenarios autoFilter sortState dataConsolidate customSheetViews mergeCells phoneticPr conditionalFormatting ', concat(' ', local-name(), ' '))][last()]"));
         }
 
         /// <summary>

@@ -87,6 +87,8 @@ namespace ToetsEvalCreator.Tests
                 Assert.Equal("B12:C12", rule.Address.Address);
                 // EPPlus 4.5 leaves LowValue and HighValue empty on reading, so the colours come from the rule's XML.
                 Assert.Equal(new[] { "FFFF0000", "FF00FF00" }, rule.Node.FirstChild.ChildNodes.Cast<XmlElement>().Where(e => e.LocalName == "color").Select(e => e.GetAttribute("rgb")));
+                // The rule must stand before the sheet's drawing, or Excel drops it on repair.
+                Assert.NotNull(rule.Node.ParentNode.SelectSingleNode("following-sibling::*[local-name()='drawing']"));
             }
         }
 
