@@ -263,8 +263,8 @@ namespace ClassTester
             chart.SetSize(400, 400);
             chart.Title.Text = "Histogram eindcijfer op 20";
             string reflocation = String.Format("'{0}'!", wsdatahistogram.Name);
-            chart.Series.Add(reflocation + wsdatahistogram.Cells[1, 2, 22, 2].Address, 
-                             reflocation + wsdatahistogram.Cells[1, 1, 22, 1].Address);
+            chart.Series.Add(reflocation + wsdatahistogram.Cells[1, 2, 21, 2].Address, 
+                             reflocation + wsdatahistogram.Cells[1, 1, 21, 1].Address);
             chart.ShowHiddenData = true;
             chart.Legend.Remove();
         }

@@ -145,7 +145,7 @@ namespace WelsaTec
             chart.SetSize(400, 400);
             chart.Title.Text = "Histogram eindcijfer op 20";
             string workwsdataname = "'" + workwsdata.Name + "'" + "!";
-            chart.Series.Add(workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 2, 22, 2]).Address, workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 1, 22, 1]).Address);
+            chart.Series.Add(workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 2, 21, 2]).Address, workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 1, 21, 1]).Address);
             chart.ShowHiddenData = true;
             chart.Legend.Remove();
         }
