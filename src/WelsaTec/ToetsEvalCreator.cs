@@ -97,7 +97,7 @@ namespace WelsaTec
 
                 // The sheet name is quoted so names with spaces, like the default "exam eval",
                 // still form a valid reference.
-                string freqformula = string.Format(formula, wsdataname, ((OfficeOpenXml.ExcelAddress)wsdata.Cells[3, 1 + antwoordi]).Address, ((OfficeOpenXml.ExcelAddress)wsdata.Cells[3 + aantalStudenten, 1 + antwoordi]).Address, ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, antwoordi * 2]).Address, ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[gewicht + 1, antwoordi * 2]).Address);
+                string freqformula = string.Format(formula, wsdataname, wsdata.Cells[3, 1 + antwoordi].Address, wsdata.Cells[3 + aantalStudenten, 1 + antwoordi].Address, workwsdata.Cells[1, antwoordi * 2].Address, workwsdata.Cells[gewicht + 1, antwoordi * 2].Address);
                 // FREQUENCY returns an array, so it is entered as an array formula across the bin
                 // rows.
                 workwsdata.Cells[1, 1 + antwoordi * 2, gewicht + 1, 1 + antwoordi * 2].CreateArrayFormula(freqformula);
@@ -109,7 +109,7 @@ namespace WelsaTec
                 chart.SetSize(150, 150);
                 chart.Title.Text = "Histogram vraag " + antwoordi;
                 string workwsdataname = "'" + workwsdata.Name + "'" + "!";
-                chart.Series.Add(workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 1 + antwoordi * 2, gewicht + 1, 1 + antwoordi * 2]).Address, workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, antwoordi * 2, gewicht + 1, antwoordi * 2]).Address);
+                chart.Series.Add(workwsdataname + workwsdata.Cells[1, 1 + antwoordi * 2, gewicht + 1, 1 + antwoordi * 2].Address, workwsdataname + workwsdata.Cells[1, antwoordi * 2, gewicht + 1, antwoordi * 2].Address);
                 // Without this setting the chart would plot nothing, because its source sheet is
                 // hidden.
                 chart.ShowHiddenData = true;
@@ -135,7 +135,7 @@ namespace WelsaTec
             string wsdataname = "'" + wsdata.Name + "'" + "!";
             // The source is the grade column (questions+3), from row 3 down past the last student
             // row.
-            string freqformula = string.Format(formula, wsdataname, ((OfficeOpenXml.ExcelAddress)wsdata.Cells[3, 1 + (aantalVragen + 2)]).Address, ((OfficeOpenXml.ExcelAddress)wsdata.Cells[3 + aantalStudenten, 1 + (aantalVragen + 2)]).Address, ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 1]).Address, ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[21, 1]).Address);
+            string freqformula = string.Format(formula, wsdataname, wsdata.Cells[3, 1 + (aantalVragen + 2)].Address, wsdata.Cells[3 + aantalStudenten, 1 + (aantalVragen + 2)].Address, workwsdata.Cells[1, 1].Address, workwsdata.Cells[21, 1].Address);
             workwsdata.Cells[1, 2, 21, 2].CreateArrayFormula(freqformula);
             workwsdata.Column(2).Hidden = true;
             workwsdata.Column(1).Hidden = true;
@@ -145,7 +145,7 @@ namespace WelsaTec
             chart.SetSize(400, 400);
             chart.Title.Text = "Histogram eindcijfer op 20";
             string workwsdataname = "'" + workwsdata.Name + "'" + "!";
-            chart.Series.Add(workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 2, 21, 2]).Address, workwsdataname + ((OfficeOpenXml.ExcelAddress)workwsdata.Cells[1, 1, 21, 1]).Address);
+            chart.Series.Add(workwsdataname + workwsdata.Cells[1, 2, 21, 2].Address, workwsdataname + workwsdata.Cells[1, 1, 21, 1].Address);
             chart.ShowHiddenData = true;
             chart.Legend.Remove();
         }
@@ -178,7 +178,7 @@ namespace WelsaTec
             {
                 // IFERROR shows an empty cell when there are too few values, for example when VAR
                 // gets fewer than two numbers.
-                string variantieformula = string.Format("IFERROR(VAR({0}:{1}),\"\")", ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address, ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address);
+                string variantieformula = string.Format("IFERROR(VAR({0}:{1}),\"\")", ws.Cells[3, coloffset + i].Address, ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address);
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula(variantieformula);
             }
 
@@ -191,16 +191,16 @@ namespace WelsaTec
                 // question, so the item does not correlate with itself. Example: total 10 and item
                 // 3 gives a rest score of 7.
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(CORREL(" +
-                     ((OfficeOpenXml.ExcelAddress)ws.Cells[3, 1 + i]).Address + ":" +
-                     ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "," +
-                     "(" + ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + aantalVragen + 1]).Address + ":" +
-                     ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + aantalVragen + 1]).Address + ")" + "-" +
-                     "(" + ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                     ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "))" + ",\"\")");
+                     ws.Cells[3, 1 + i].Address + ":" +
+                     ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "," +
+                     "(" + ws.Cells[3, coloffset + aantalVragen + 1].Address + ":" +
+                     ws.Cells[3 + aantalStudenten - 1, coloffset + aantalVragen + 1].Address + ")" + "-" +
+                     "(" + ws.Cells[3, coloffset + i].Address + ":" +
+                     ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "))" + ",\"\")");
             }
 
             //p waarde
-            string rirformularange = string.Format("{0}:{1}", ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1]).Address, ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen]).Address);
+            string rirformularange = string.Format("{0}:{1}", ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1].Address, ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen].Address);
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "p-waarde";
             for (int i = 1; i <= aantalVragen + totalrows; i++)
@@ -208,10 +208,10 @@ namespace WelsaTec
                 // The p-value is the average score divided by the question's maximum. The cell
                 // three rows below is the "gemiddelde" row. Example: an average of 3 on a maximum
                 // of 4 gives 0.75.
-                ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(" + ((OfficeOpenXml.ExcelAddress)ws.Cells[2 + rowoffset + aantalStudenten + totalrows + 3, coloffset + i]).Address + "/" + ((OfficeOpenXml.ExcelAddress)ws.Cells[1, coloffset + i]).Address + ",\"\")");
+                ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(" + ws.Cells[2 + rowoffset + aantalStudenten + totalrows + 3, coloffset + i].Address + "/" + ws.Cells[1, coloffset + i].Address + ",\"\")");
             }
             // These range strings stay unused by the formulas written here.
-            string pformularange = string.Format("{0}:{1}", ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1]).Address, ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen]).Address);
+            string pformularange = string.Format("{0}:{1}", ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1].Address, ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen].Address);
 
             //mediaan
             totalrows++;
@@ -219,8 +219,8 @@ namespace WelsaTec
             for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(MEDIAN(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //Modus
@@ -229,8 +229,8 @@ namespace WelsaTec
             for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(MODE(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //average
@@ -239,8 +239,8 @@ namespace WelsaTec
             for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(AVERAGE(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //standard deviatie
@@ -249,8 +249,8 @@ namespace WelsaTec
             for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(STDEV(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //kurtosis
@@ -260,8 +260,8 @@ namespace WelsaTec
             for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(KURT(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //Scheefheid
@@ -272,8 +272,8 @@ namespace WelsaTec
             {
                 // Excel function names are not case-sensitive, so skew works like SKEW.
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(skew(" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3, coloffset + i]).Address + ":" +
-                    ((OfficeOpenXml.ExcelAddress)ws.Cells[3 + aantalStudenten - 1, coloffset + i]).Address + "),\"\")");
+                    ws.Cells[3, coloffset + i].Address + ":" +
+                    ws.Cells[3 + aantalStudenten - 1, coloffset + i].Address + "),\"\")");
             }
 
             //Cronbachs alfa
@@ -284,11 +284,11 @@ namespace WelsaTec
             // 2, and a total variance of 5 give 4/3*0.6 = 0.8.
             var cronbachformula = string.Format("IFERROR( COUNTA({0}:{1})/(COUNTA({0}:{1})-1)*(1-SUM({2}:{3})/{4})" +
                 "   , \"\")",
-                ((OfficeOpenXml.ExcelAddress)ws.Cells[1, coloffset + 1]).Address,
-                ((OfficeOpenXml.ExcelAddress)ws.Cells[1, coloffset + 1 + aantalVragen - 1]).Address,
-                ((OfficeOpenXml.ExcelAddress)ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1]).Address,
-                ((OfficeOpenXml.ExcelAddress)ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1 + aantalVragen - 1]).Address,
-                ((OfficeOpenXml.ExcelAddress)ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1 + aantalVragen]).Address);
+                ws.Cells[1, coloffset + 1].Address,
+                ws.Cells[1, coloffset + 1 + aantalVragen - 1].Address,
+                ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1].Address,
+                ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1 + aantalVragen - 1].Address,
+                ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1 + aantalVragen].Address);
             // Only one alpha value exists, so it fills only the first statistic column.
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1].CreateArrayFormula(cronbachformula);
         }
@@ -303,7 +303,7 @@ namespace WelsaTec
                 ws.Cells[rowoffset, coloffset + i].Style.Locked = false;
             }
             // The sum of the maximum scores is the denominator for the grade out of 20.
-            ws.Cells[rowoffset, coloffset + aantalVragen + 1].Formula = "Sum(" + ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset, coloffset + 1]).Address + ":" + ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset, coloffset + aantalVragen]).Address + ")";
+            ws.Cells[rowoffset, coloffset + aantalVragen + 1].Formula = "Sum(" + ws.Cells[rowoffset, coloffset + 1].Address + ":" + ws.Cells[rowoffset, coloffset + aantalVragen].Address + ")";
             ws.Cells[rowoffset, coloffset + aantalVragen + 2].Value = "op 20";
             ws.Cells[rowoffset, coloffset + aantalVragen + 2].Style.Font.Bold = true;
             ws.Cells[rowoffset, coloffset + aantalVragen + 2].Style.Locked = true;
@@ -329,7 +329,7 @@ namespace WelsaTec
                 ws.Cells[rowoffset + 2 + studentnr, coloffset].Style.Locked = false;
 
                 //optellen uitslag en in laatste kolom zetten coloffset tot aantalvragen, nu totale kolom
-                ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 1].Formula = "Sum(" + ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + studentnr, coloffset + 1]).Address + ":" + ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen]).Address + ")";
+                ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 1].Formula = "Sum(" + ws.Cells[rowoffset + 2 + studentnr, coloffset + 1].Address + ":" + ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen].Address + ")";
                 for (int vraagnr = 0; vraagnr < aantalVragen; vraagnr++)
                 {
                     // Scores start at 0 and are unlocked, so teachers can enter them on the
@@ -339,7 +339,7 @@ namespace WelsaTec
                 }
                 // The grade is the total divided by the maximum total, times 20. Example: 12 out
                 // of 16 gives 15.
-                ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 2].Formula = ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 1]).Address + "/" + ((OfficeOpenXml.ExcelAddress)ws.Cells[rowoffset, coloffset + aantalVragen + 1]).Address + "*20";
+                ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 2].Formula = ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 1].Address + "/" + ws.Cells[rowoffset, coloffset + aantalVragen + 1].Address + "*20";
                 ws.Cells[rowoffset + 2 + studentnr, coloffset + aantalVragen + 2].Style.Font.Bold = true;
             }
         }
