@@ -309,9 +309,9 @@ namespace WelsaTec
             ws.Cells[rowoffset, coloffset + aantalVragen + 2].Style.Locked = true;
 
             //vraag nr
-            ExcelRange cell_rowOffset_columnOffset = ws.Cells[rowoffset + 1, coloffset];
-            cell_rowOffset_columnOffset.Value = "Vraag nr:";
-            cell_rowOffset_columnOffset.Style.Font.Bold = true;
+            ExcelRange vraagnrcel = ws.Cells[rowoffset + 1, coloffset];
+            vraagnrcel.Value = "Vraag nr:";
+            vraagnrcel.Style.Font.Bold = true;
 
 
             for (int questionnr = 1; questionnr <= aantalVragen; questionnr++)
