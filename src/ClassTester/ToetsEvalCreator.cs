@@ -130,36 +130,36 @@ namespace ClassTester
 
                 // The begin and end cell are the same, so this range is the single cell in column
                 // 2 where the alpha formula sits.
-                Microsoft.Office.Interop.Excel.Range beginRIR = ws.Cells[2 + aantalStudenten + rowoffset + 9, 2];
-                Microsoft.Office.Interop.Excel.Range endRIR = ws.Cells[2 + aantalStudenten + rowoffset + 9, 2];
+                Microsoft.Office.Interop.Excel.Range beginalfa = ws.Cells[2 + aantalStudenten + rowoffset + 9, 2];
+                Microsoft.Office.Interop.Excel.Range endalfa = ws.Cells[2 + aantalStudenten + rowoffset + 9, 2];
 
-                Microsoft.Office.Interop.Excel.FormatCondition fc2rir = ws.Range[beginRIR,endRIR].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
+                Microsoft.Office.Interop.Excel.FormatCondition fc2alfa = ws.Range[beginalfa,endalfa].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
              Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlGreaterEqual, "0,85",
+             Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                fc2alfa.Interior.Color = 3978097;
+
+                Microsoft.Office.Interop.Excel.FormatCondition fcalfa = ws.Range[beginalfa,endalfa].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
+             Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlLess, "0,85",
+             Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                fcalfa.Interior.Color = 255;
+
+                Microsoft.Office.Interop.Excel.Range beginRIR = ws.Cells[2 + aantalStudenten + rowoffset + 1, 2];
+                Microsoft.Office.Interop.Excel.Range endRIR = ws.Cells[2 + aantalStudenten + rowoffset + 1, 2 + aantalVragen];
+
+                Microsoft.Office.Interop.Excel.FormatCondition fc2rir = ws.Range[beginRIR, endRIR].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
+             Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlGreaterEqual, "0,3",
              Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                 fc2rir.Interior.Color = 3978097;
 
-                Microsoft.Office.Interop.Excel.FormatCondition fcrir = ws.Range[beginRIR,endRIR].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
-             Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlLess, "0,85",
-             Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                fcrir.Interior.Color = 255;
-
-                Microsoft.Office.Interop.Excel.Range beginp = ws.Cells[2 + aantalStudenten + rowoffset + 1, 2];
-                Microsoft.Office.Interop.Excel.Range endp = ws.Cells[2 + aantalStudenten + rowoffset + 1, 2 + aantalVragen];
-
-                Microsoft.Office.Interop.Excel.FormatCondition fcp2 = ws.Range[beginp, endp].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
-             Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlGreaterEqual, "0,3",
-             Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                fcp2.Interior.Color = 3978097;
-
-                Microsoft.Office.Interop.Excel.FormatCondition fcp = ws.Range[beginp, endp].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
+                Microsoft.Office.Interop.Excel.FormatCondition fcrir = ws.Range[beginRIR, endRIR].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
                              Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlGreaterEqual, "0,1",
                              Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                fcp.Interior.Color = 42495;
+                fcrir.Interior.Color = 42495;
 
-                Microsoft.Office.Interop.Excel.FormatCondition fcp3 = ws.Range[beginp, endp].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
+                Microsoft.Office.Interop.Excel.FormatCondition fc3rir = ws.Range[beginRIR, endRIR].FormatConditions.Add(Microsoft.Office.Interop.Excel.XlFormatConditionType.xlCellValue,
              Microsoft.Office.Interop.Excel.XlFormatConditionOperator.xlLess, "0.1",
              Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                fcp3.Interior.Color = 255;
+                fc3rir.Interior.Color = 255;
 
 
 
