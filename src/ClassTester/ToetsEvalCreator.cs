@@ -203,13 +203,13 @@ namespace ClassTester
                 string formula = "FREQUENCY({0}{1}:{2},{3}:{4})";
                     
 
-                string wordt = String.Format(formula, refsheetname, 
+                string freqformula = String.Format(formula, refsheetname, 
                                wsdata.Cells[3, 1 + colingezet].Address, wsdata.Cells[3 + aantalStudenten, 1 + colingezet].Address,
                                wsdatahistogram.Cells[1, colingezet * 2].Address,
                                wsdatahistogram.Cells[gewicht + 1, colingezet * 2].Address);
                     // FREQUENCY has to be entered as an array formula over the whole output range
                     // to spill one count per bin.
-                    wsdatahistogram.Cells[1, 1 + colingezet * 2, gewicht + 1, 1 + colingezet * 2].CreateArrayFormula(wordt);
+                    wsdatahistogram.Cells[1, 1 + colingezet * 2, gewicht + 1, 1 + colingezet * 2].CreateArrayFormula(freqformula);
 
                     ExcelChart chart = wsdata.Drawings.AddChart("histogram" + colingezet, eChartType.ColumnClustered);
                     // Charts are stacked 10 rows apart in a column placed to the right of the
@@ -249,11 +249,11 @@ namespace ClassTester
             wsdatahistogram.Hidden = eWorkSheetHidden.VeryHidden;
             string refsheetname = String.Format("'{0}'!", wsdata.Name);
             string formula = "FREQUENCY({0}{1}:{2},{3}:{4})";
-            string wordt = String.Format(formula, refsheetname,
+            string freqformula = String.Format(formula, refsheetname,
                 wsdata.Cells[3, 1 + aantalVragen + 2].Address, wsdata.Cells[3 + aantalStudenten, 1 + aantalVragen + 2].Address,
                 wsdatahistogram.Cells[1, 1].Address,
                 wsdatahistogram.Cells[21, 1].Address);
-            wsdatahistogram.Cells[1, 2, 21, 2].CreateArrayFormula(wordt);
+            wsdatahistogram.Cells[1, 2, 21, 2].CreateArrayFormula(freqformula);
 
             wsdatahistogram.Column(2).Hidden = true;
             wsdatahistogram.Column(1).Hidden = true;
@@ -393,8 +393,8 @@ namespace ClassTester
             // Cronbach's alpha: k/(k-1) * (1 - sum of question variances / variance of the total).
             // COUNTA over the max-score row gives k. Example: k=4, variances summing to 2 and a
             // total variance of 5 give 4/3 * 0.6 = 0.8.
-            string alfabetjeswordt = "IFERROR( COUNTA({0}:{1})/(COUNTA({0}:{1})-1)*(1-SUM({2}:{3})/{4})   , \"\")";
-            string alfa = String.Format(alfabetjeswordt, ws.Cells[1, coloffset + 1].Address,
+            string alfaformula = "IFERROR( COUNTA({0}:{1})/(COUNTA({0}:{1})-1)*(1-SUM({2}:{3})/{4})   , \"\")";
+            string alfa = String.Format(alfaformula, ws.Cells[1, coloffset + 1].Address,
                 ws.Cells[1, coloffset + 1 + aantalVragen - 1].Address,
                 ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1].Address,
                 ws.Cells[2 + rowoffset + aantalStudenten, coloffset + 1 + aantalVragen - 1].Address,
