@@ -135,7 +135,7 @@ namespace WelsaTec
             string wsdataname = "'" + wsdata.Name + "'" + "!";
             // The source is the grade column (questions+3), from row 3 down past the last student
             // row.
-            string freqformula = string.Format(formula, wsdataname, wsdata.Cells[3, 1 + (aantalVragen + 2)].Address, wsdata.Cells[3 + aantalStudenten, 1 + (aantalVragen + 2)].Address, workwsdata.Cells[1, 1].Address, workwsdata.Cells[21, 1].Address);
+            string freqformula = string.Format(formula, wsdataname, wsdata.Cells[3, 1 + aantalVragen + 2].Address, wsdata.Cells[3 + aantalStudenten, 1 + aantalVragen + 2].Address, workwsdata.Cells[1, 1].Address, workwsdata.Cells[21, 1].Address);
             workwsdata.Cells[1, 2, 21, 2].CreateArrayFormula(freqformula);
             workwsdata.Column(2).Hidden = true;
             workwsdata.Column(1).Hidden = true;
@@ -216,7 +216,7 @@ namespace WelsaTec
             //mediaan
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "Mediaan";
-            for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
+            for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(MEDIAN(" +
                     ws.Cells[3, coloffset + i].Address + ":" +
@@ -236,7 +236,7 @@ namespace WelsaTec
             //average
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "gemiddelde";
-            for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
+            for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(AVERAGE(" +
                     ws.Cells[3, coloffset + i].Address + ":" +
@@ -246,7 +246,7 @@ namespace WelsaTec
             //standard deviatie
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "sd";
-            for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
+            for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(STDEV(" +
                     ws.Cells[3, coloffset + i].Address + ":" +
@@ -257,7 +257,7 @@ namespace WelsaTec
 
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "kurtosis";
-            for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
+            for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(KURT(" +
                     ws.Cells[3, coloffset + i].Address + ":" +
@@ -268,7 +268,7 @@ namespace WelsaTec
 
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "scheefheid";
-            for (int i = 1; i <= 1 + (aantalVragen + 1); i++)
+            for (int i = 1; i <= aantalVragen + 2; i++)
             {
                 // Excel function names are not case-sensitive, so skew works like SKEW.
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(skew(" +
