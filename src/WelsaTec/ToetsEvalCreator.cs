@@ -200,7 +200,6 @@ namespace WelsaTec
             }
 
             //p waarde
-            string rirformularange = string.Format("{0}:{1}", ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1].Address, ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen].Address);
             totalrows++;
             ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset].Value = "p-waarde";
             for (int i = 1; i <= aantalVragen + totalrows; i++)
@@ -210,8 +209,6 @@ namespace WelsaTec
                 // of 4 gives 0.75.
                 ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + i].CreateArrayFormula("IFERROR(" + ws.Cells[2 + rowoffset + aantalStudenten + totalrows + 3, coloffset + i].Address + "/" + ws.Cells[1, coloffset + i].Address + ",\"\")");
             }
-            // These range strings stay unused by the formulas written here.
-            string pformularange = string.Format("{0}:{1}", ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + 1].Address, ws.Cells[rowoffset + 2 + aantalStudenten + totalrows, coloffset + aantalVragen].Address);
 
             //mediaan
             totalrows++;
